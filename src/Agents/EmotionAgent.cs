@@ -216,7 +216,7 @@ public class EmotionAgent:ISerializable{
 		// The tanh norm bounds the action's strength for scaling the compound emotion.
 		double pvv=v.Magnitude();
 		Debug.Log("vecAction = "+v);
-		for(int i=0;i<p.GetConsequenceCount();i++){
+		for(int i=0;i<(p.GetSource()==this?p.GetSourceConsequenceCount():p.GetConsequenceCount());i++){
 			EmotionPadValue rr;
 			PadVector vv;
 			if(p.GetSource()==this){
@@ -247,13 +247,14 @@ public class EmotionAgent:ISerializable{
 	}
 
 	/// <summary>
-	/// Every queued event is processed on each update.
+	/// Every queued event is processed once, then the queue is emptied.
 	/// </summary>
 	public void update(float deltaTime,float gameplayDeltaTime) {
 		for(int i=0;i<myIncomeEvents.Count;i++){
 			EmotionEvent centurion=myIncomeEvents[i];
 			ProcessEvent(centurion);
 		}
+		myIncomeEvents.Clear();
 	}
 
 }

@@ -210,7 +210,13 @@ namespace Emotions
         public void AbsorbIntoFluids(double amount) { myFluids.Absorb(amount); }
         public void AbsorbIntoFlesh(double amount) { myFlesh.Absorb(amount); }
 
-        public void Reset() { }
+        public void Reset()
+        {
+            myAlive = true;
+            myLifeSeconds = 0;
+            myFluids.Reset();
+            myFlesh.Reset();
+        }
     }
 
     public class Reservoir
@@ -259,6 +265,8 @@ namespace Emotions
         public double GetDepletionFraction() { return (myNormal - myAmount) / myNormal; }
 
         public double GetAmount() { return myAmount; }
+
+        public void Reset() { myAmount = myNormal; }
 
         /// <summary>
         /// Incoming amounts are scaled by the absorb coefficient and capped at normal, so a
@@ -447,12 +455,13 @@ namespace Emotions {
             if (myWillReset) {
                 myCallStack.Clear();
                 myWillReset = false;
+                myRootTaskValid = true;
             }
 
             NodeResult state = NodeResult.Running;
             // This is captured before the loop. If work was pending when the tick started, the
-            // tick ends as Running even after the stack empties, and the root is only pushed again
-            // on the next call.
+            // root is not pushed again in this tick even after the stack empties: the tick gives
+            // the finished root's result, and the root starts again on the next call.
             bool hasWork = myCallStack.Count > 0;
 
             while (myCallStack.Count > 0 && myRootTaskValid) {
@@ -474,7 +483,7 @@ namespace Emotions {
                 }
             }
             if (hasWork) {
-                return NodeResult.Running;
+                return myCallStack.Count == 0 ? state : NodeResult.Running;
             }
             else {
                 // The stack is empty and nothing was resumed, so the tree starts again from the
@@ -610,13 +619,14 @@ namespace ControlFlow
         }
 
         /// <summary>
-        /// entry.myNode is set to myCondition once the condition has been started. That is how a
-        /// resumed tick tells the condition's result apart from the result of a finished branch.
+        /// entry.myNode is set to myCondition once the condition has been started, and to the
+        /// branch once that starts. That is how a resumed tick tells the condition's result apart
+        /// from the result of a finished branch.
         /// </summary>
         public override NodeResult Tick(D.GameEntity entity, global::Emotions.TreeRunner runtime, NodeResult state = NodeResult.Running)
         {
             global::Emotions.TreeRunner.StackEntry entry = runtime.GetCurrentStackEntry();
-            // A non-Running result arrives after the condition was recorded, so it comes from the
+            // A non-Running result that arrives after a branch was recorded comes from the
             // then/else branch and ends this node.
             if (state != NodeResult.Running && entry.myNode != myCondition)
             {
@@ -637,6 +647,7 @@ namespace ControlFlow
             }
             if (entry.myNode != null)
             {
+                entry.myNode = state == NodeResult.Success ? myThen : myElse;
                 if (state == NodeResult.Success)
                 {
                     runtime.PushNode(myThen);
@@ -988,7 +999,9 @@ namespace Agents
 
         public override NodeResult Tick(D.GameEntity entity, TreeRunner runtime, NodeResult state = NodeResult.Running)
         {
-            if (myContent != null)
+            // A resumed tick brings the finished content's result, so the content is not started
+            // again.
+            if (myContent != null && state == NodeResult.Running)
             {
                 runtime.PushNode(myContent);
                 state = myContent.Tick(entity, runtime, NodeResult.Running);

@@ -1,0 +1,7 @@
+using ni.utils.str;
+
+namespace Emotions{
+public interface ITreeLibrary{
+	BehaviorNode Find(Str name);
+}
+}

@@ -55,6 +55,13 @@ public class TreeTests{
 		return new DoActionsFromBlackboardNode(Str.create("call"));
 	}
 
+	/// <summary>
+	/// A tree that finishes on its second tick, so its parent gets the result on a resumed tick.
+	/// </summary>
+	private static SequenceNode TwoTicks(){
+		return new SequenceNode("two ticks",new BehaviorNode[]{new CounterNode(1),new IdleNode()});
+	}
+
 	[Fact]
 	public void SequenceOfSelectorAndCountersSucceeds(){
 		BehaviorNode tree=new SequenceNode("root",new BehaviorNode[]{
@@ -86,9 +93,11 @@ public class TreeTests{
 		Assert.Equal(0,myCalls);
 		Assert.Equal(Ticks(0,NodeResult.Success),Run(new NegationNode(Flag("a"))));
 		Assert.Equal(Ticks(0,NodeResult.Failure),Run(new NegationNode(new IdleNode())));
+		Assert.Equal(Ticks(1,NodeResult.Failure),Run(new NegationNode(TwoTicks())));
 		Assert.Equal(Ticks(0,NodeResult.Success),Run(new AlwaysSucceedNode(Flag("a"))));
 		Assert.Equal(Ticks(1,NodeResult.Success),Run(new AlwaysSucceedNode(new CounterNode(1))));
 		Assert.Equal(Ticks(2,NodeResult.Success),Run(new RepeaterNode(Call(),3)));
+		Assert.Equal(Ticks(2,NodeResult.Success),Run(new RepeaterNode(new CounterNode(1),2)));
 		Assert.Equal(3,myCalls);
 	}
 
@@ -142,6 +151,8 @@ public class TreeTests{
 		Assert.Equal(Ticks(0,NodeResult.Success),Run(new LookupNode(library,Str.create("call"))));
 		Assert.Equal(1,myCalls);
 		Assert.Equal(Ticks(0,NodeResult.Failure),Run(new LookupNode(library,Str.create("unknown"))));
+		library.Register(Str.create("two ticks"),TwoTicks());
+		Assert.Equal(Ticks(1,NodeResult.Success),Run(new LookupNode(library,Str.create("two ticks"))));
 		Assert.Throws<ArgumentException>(()=>library.Register(Str.create("call"),new EmptyNode()));
 		TreeRegistry.Register(Str.create("registry.empty"),new EmptyNode());
 		Assert.Equal(Ticks(0,NodeResult.Success),Run(new LookupNode(TreeRegistry.myLookupTable,Str.create("registry.empty"))));

@@ -691,15 +691,15 @@ namespace Agents
 
         /// <summary>
         /// The tree is looked up again on every tick, so later registrations take effect. The found
-        /// tree is ticked inside this node's entry without a push of its own, and an unknown key
-        /// gives Failure.
+        /// tree is ticked inside this node's entry without a push of its own, with the `state` this
+        /// node was given, and an unknown key gives Failure.
         /// </summary>
         public override NodeResult Tick(D.GameEntity entity, global::Emotions.TreeRunner runtime, NodeResult state = NodeResult.Running)
         {
             global::Emotions.BehaviorNode tempTask = myLookupTable.Find(myKey);
             if (tempTask != null)
             {
-                return tempTask.Tick(entity, runtime, NodeResult.Running);
+                return tempTask.Tick(entity, runtime, state);
             }
             return NodeResult.Failure;
         }
@@ -815,8 +815,13 @@ namespace Agents
         public override NodeResult Tick(D.GameEntity entity, global::Emotions.TreeRunner runtime, NodeResult state = NodeResult.Running)
         {
             global::Emotions.TreeRunner.StackEntry entry = runtime.GetCurrentStackEntry();
-            // Content is pushed on every tick of this node, including ticks that come back to it
-            // after the content was left running.
+            // A run that finished on a later tick comes back as `state` and is counted here.
+            if (state != NodeResult.Running && ++entry.myInt == myCount)
+            {
+                return NodeResult.Success;
+            }
+            // Otherwise the content is pushed again, including on ticks that come back to this
+            // node after a run finished.
             runtime.PushNode(myContent);
             NodeResult inner_state = myContent.Tick(entity, runtime, NodeResult.Running);
             // In the endless case the content's entry is never popped here; the runner pops it
@@ -1335,7 +1340,7 @@ namespace Agents
         {
             // The child runs inside this node's entry. Running and any other result pass through
             // unchanged; only Success and Failure are swapped.
-            NodeResult res = myNode.Tick(entity, runtime);
+            NodeResult res = myNode.Tick(entity, runtime, state);
             if (res == NodeResult.Success)
             {
                 return NodeResult.Failure;

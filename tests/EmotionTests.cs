@@ -83,13 +83,21 @@ public class EmotionTests{
 
 	[Fact]
 	public void SerializedAgentReadsBack(){
-		EmotionAgent agent=Agent("{\"id\":\"dora\",\"personality\":{\"o\":0.1,\"c\":0.2,\"e\":0.3,\"a\":0.4,\"n\":0.5}}");
+		EmotionAgent agent=Agent("{\"id\":\"dora\",\"race\":\"elf\",\"faction\":\"woods\",\"personality\":{\"o\":0.1,\"c\":0.2,\"e\":0.3,\"a\":0.4,\"n\":0.5},"+
+			"\"actions\":[{\"tag\":\"hit\",\"praiseworthiness\":-0.5}],\"relations\":[{\"tag\":\"bob\",\"l\":0.5}],\"consequences\":[{\"tag\":\"hurt\",\"desirability\":-0.25}]}");
 		JsonSerializer saved=new JsonSerializer();
 		agent.serialize(saved);
 
 		EmotionAgent loaded=Agent(saved.ToString());
 
 		Assert.Same(Str.create("dora"),loaded.GetId());
+		Assert.Same(Str.create("elf"),loaded.GetRace());
+		Assert.Same(Str.create("woods"),loaded.GetFaction());
+		Assert.Contains("\"actions\":[{\"tag\":\"hit\",\"praiseworthiness\":-0.5}],\"relations\":[{\"tag\":\"bob\",\"l\":0.5,\"d\":0,\"f\":0,\"s\":0,\"t\":0}],"+
+			"\"consequences\":[{\"tag\":\"hurt\",\"desirability\":-0.25}]",saved.ToString());
+		JsonSerializer resaved=new JsonSerializer();
+		loaded.serialize(resaved);
+		Assert.Equal(saved.ToString(),resaved.ToString());
 		Personality p=loaded.GetPersonality();
 		Assert.Equal(new[]{.1,.2,.3,.4,.5},new[]{p.GetOpenness(),p.GetConscientiousness(),p.GetExtroversion(),p.GetAgreeableness(),p.GetNeuroticism()},new Tolerance());
 		Relationship relation=new Relationship();

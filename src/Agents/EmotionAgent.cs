@@ -33,7 +33,28 @@ public class EmotionAgent:ISerializable{
 	/// Se guarda como si fuera un JSON
 	public void serialize(JsonSerializer p_serializer){
 		p_serializer.add("id",myId);	
+		p_serializer.add("race",myRace);
+		p_serializer.add("faction",myFaction);
 		myPersonality.serialize(p_serializer.addObject("personality"));
+
+		JsonSerializer.Array verbs=p_serializer.addArray("actions");
+		foreach(KeyValuePair<Str,float> action in myActionsDictionary){
+			JsonSerializer verb=verbs.addItem();
+			verb.add("tag",action.Key);
+			verb.add("praiseworthiness",action.Value);
+		}
+		JsonSerializer.Array sRelations=p_serializer.addArray("relations");
+		foreach(KeyValuePair<Str,Relationship> relation in mySocialRelations){
+			JsonSerializer item=sRelations.addItem();
+			item.add("tag",relation.Key);
+			relation.Value.serialize(item);
+		}
+		JsonSerializer.Array ces=p_serializer.addArray("consequences");
+		foreach(KeyValuePair<Str,float> ce in myConsequencesDictionary){
+			JsonSerializer consequence=ces.addItem();
+			consequence.add("tag",ce.Key);
+			consequence.add("desirability",ce.Value);
+		}
 	}
 	/// Se carga desde un JSON
 	public void unSerialize(JsonSerializer p_serializer){

@@ -5,7 +5,7 @@ namespace Emotions{
 /// A table of values by key. A key it doesn't hold, and a null key, read default(V), so a missing
 /// relation is null and a missing action or consequence reads 0.
 /// </summary>
-public class ValueTable<K,V>{
+public class ValueTable<K,V>:IEnumerable<KeyValuePair<K,V>>{
 	private readonly Dictionary<K,V> myValues=new Dictionary<K,V>();
 
 	public void Add(K key,V value){
@@ -18,6 +18,14 @@ public class ValueTable<K,V>{
 			return default(V);
 		}
 		return value;
+	}
+
+	public IEnumerator<KeyValuePair<K,V>> GetEnumerator(){
+		return myValues.GetEnumerator();
+	}
+
+	System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator(){
+		return GetEnumerator();
 	}
 }
 }

@@ -36,6 +36,12 @@ public class JsonSerializer{
 		return new JsonSerializer(child);
 	}
 
+	public Array addArray(string key){
+		JsonArray items=new JsonArray();
+		myObject[key]=items;
+		return new Array(items);
+	}
+
 	/// <summary>
 	/// Null when the key is missing.
 	/// </summary>
@@ -82,6 +88,12 @@ public class JsonSerializer{
 
 		public JsonSerializer getItem(int i){
 			return new JsonSerializer(myItems[i].AsObject());
+		}
+
+		public JsonSerializer addItem(){
+			JsonObject item=new JsonObject();
+			myItems.Add(item);
+			return new JsonSerializer(item);
 		}
 	}
 }

@@ -74,7 +74,7 @@ public class SteeringTests{
 		foreach(Func<float,float,float,float,float> approach in new Func<float,float,float,float,float>[]{SteeringBehaviors.ApproachValue,SteeringWithRotation.ApproachValue}){
 			Assert.Equal(3,approach(0,10,8,3));
 			Assert.Equal(2,approach(0,2,8,3));
-			Assert.Equal(1,approach(5,1,8,3));
+			Assert.Equal(2,approach(5,1,8,3));
 			Assert.Equal(8,approach(7,10,8,3));
 		}
 

@@ -32,12 +32,13 @@ public static class SteeringBehaviors{
 		if(target>max){
 			target=max;
 		}
-		// Only a rise is limited by step. Example: current 0, target 10, max 8, step 3 gives 3. A
-		// rise within step, or any fall, jumps straight to the target.
+		// A rise or a fall is limited by step. Example: current 0, target 10, max 8, step 3 gives 3.
 		float delta=target-current;
 		if(delta>step){
 			delta=step;
 			current+=delta;
+		}else if(delta<-step){
+			current-=step;
 		}else{
 			current=target;
 		}

@@ -134,137 +134,137 @@ public class EmotionAgent:ISerializable{
 	/// The relation is looked up by id first, then faction, then race. One of the three must exist,
 	/// since the result is used without a null check.
 	/// </summary>
-	private double GetLikingFor(EmotionAgent p){
-		Relationship relation=mySocialRelations.Get(p.myId);
+	private double GetLikingFor(EmotionAgent other){
+		Relationship relation=mySocialRelations.Get(other.myId);
 		if(relation==null){
-			relation=mySocialRelations.Get(p.myFaction);
+			relation=mySocialRelations.Get(other.myFaction);
 		}
 		if(relation==null){
-			relation=mySocialRelations.Get(p.myRace);
+			relation=mySocialRelations.Get(other.myRace);
 		}
 		return relation.GetLiking();
 	}
 
-	private PadVector ActionEmotion(EmotionEvent q,double p,out EmotionPadValue r){
+	private PadVector ActionEmotion(EmotionEvent emotionEvent,double praiseworthiness,out EmotionPadValue emotion){
 		// An action by this agent is judged without liking. Praiseworthiness zero picks Shame, but
 		// scaling by zero leaves a zero vector.
-		if(q.GetSource()==this){
-			if(p>0){
-				r=EmotionPadValue.Pride;
+		if(emotionEvent.GetSource()==this){
+			if(praiseworthiness>0){
+				emotion=EmotionPadValue.Pride;
 			}else{
-				r=EmotionPadValue.Shame;
+				emotion=EmotionPadValue.Shame;
 			}
-			return r.ToPadVector().Scale(p);
+			return emotion.ToPadVector().Scale(praiseworthiness);
 		}
-		double s=GetLikingFor(q.GetSource());
-		if(p>0){
-			r=EmotionPadValue.Admiration;
+		double liking=GetLikingFor(emotionEvent.GetSource());
+		if(praiseworthiness>0){
+			emotion=EmotionPadValue.Admiration;
 		}else{
-			r=EmotionPadValue.Reproach;
+			emotion=EmotionPadValue.Reproach;
 		}
 		// Liking multiplies the result, so a negative liking flips the sign of Admiration or
 		// Reproach.
-		return r.ToPadVector().Scale(p).Scale(s);
+		return emotion.ToPadVector().Scale(praiseworthiness).Scale(liking);
 	}
 
 	/// <summary>
 	/// Only these four pairs compound. Every other pair gives a zero vector, which adds nothing
 	/// when blended.
 	/// </summary>
-	private PadVector CompoundEmotion(EmotionPadValue p,EmotionPadValue q){
-		if(p==EmotionPadValue.Pride&&q==EmotionPadValue.Joy){
+	private PadVector CompoundEmotion(EmotionPadValue actionEmotion,EmotionPadValue consequenceEmotion){
+		if(actionEmotion==EmotionPadValue.Pride&&consequenceEmotion==EmotionPadValue.Joy){
 			return EmotionPadValue.Gratification.ToPadVector();
 		}
-		if(p==EmotionPadValue.Shame&&q==EmotionPadValue.Distress){
+		if(actionEmotion==EmotionPadValue.Shame&&consequenceEmotion==EmotionPadValue.Distress){
 			return EmotionPadValue.Remorse.ToPadVector();
 		}
-		if(p==EmotionPadValue.Admiration&&q==EmotionPadValue.Joy){
+		if(actionEmotion==EmotionPadValue.Admiration&&consequenceEmotion==EmotionPadValue.Joy){
 			return EmotionPadValue.Gratitude.ToPadVector();
 		}
-		if(p==EmotionPadValue.Reproach&&q==EmotionPadValue.Distress){
+		if(actionEmotion==EmotionPadValue.Reproach&&consequenceEmotion==EmotionPadValue.Distress){
 			return EmotionPadValue.Anger.ToPadVector();
 		}
 		return new PadVector(0,0,0);
 	}
 
-	private PadVector ConsequenceEmotion(Str consequence,out EmotionPadValue r){
+	private PadVector ConsequenceEmotion(Str consequence,out EmotionPadValue emotion){
 		if(myConsequencesDictionary.Get(consequence)>=0){
-			r=EmotionPadValue.Joy;
+			emotion=EmotionPadValue.Joy;
 		}else{
-			r=EmotionPadValue.Distress;
+			emotion=EmotionPadValue.Distress;
 		}
-		return r.ToPadVector();
+		return emotion.ToPadVector();
 	}
 
-	private PadVector ConsequenceForOtherEmotion(EmotionEvent q,Str p,out EmotionPadValue r){
+	private PadVector ConsequenceForOtherEmotion(EmotionEvent emotionEvent,Str consequence,out EmotionPadValue emotion){
 		//Intensidad de consecuencia pensada del otro personaje
-		double pv=myConsequencesDictionary.Get(p);
+		double desirability=myConsequencesDictionary.Get(consequence);
 
 		//liking del sentimiento del otro personaje
-		double pvv=GetLikingFor(q.GetTarget());
+		double liking=GetLikingFor(emotionEvent.GetTarget());
 		// A liking of exactly zero falls into the not-liked branch.
-		if(pvv>0){
-			if(pv>=0){
-				r=EmotionPadValue.HappyFor;
+		if(liking>0){
+			if(desirability>=0){
+				emotion=EmotionPadValue.HappyFor;
 			}else{
-				r=EmotionPadValue.Pity;
+				emotion=EmotionPadValue.Pity;
 				// The desirability is made positive. Only the liking's sign remains in the final
 				// scale. Example: liking -.5 and desirability -.4 give Gloating scaled by -.2.
-				pv=-pv;
+				desirability=-desirability;
 			}
 		}else{
-			if(pv>=0){
-				r=EmotionPadValue.Resentment;
+			if(desirability>=0){
+				emotion=EmotionPadValue.Resentment;
 			}else{
-				r=EmotionPadValue.Gloating;
-				pv=-pv;
+				emotion=EmotionPadValue.Gloating;
+				desirability=-desirability;
 			}
 		}
 
 		// Example: liking .5 and desirability .4 give HappyFor scaled by .2.
-		return r.ToPadVector().Scale(pv).Scale(pvv);
+		return emotion.ToPadVector().Scale(desirability).Scale(liking);
 	}
 
 	#endregion
 
-	public void ProcessEvent(EmotionEvent p) {
+	public void ProcessEvent(EmotionEvent emotionEvent) {
 		Debug.Log("*******************************");
-		EmotionPadValue r;//EMOCIÓN 1 
-		double pv=myActionsDictionary.Get(p.GetAction());
-		PadVector v=ActionEmotion(p,pv,out r);//Todos los valores de la emoción 1 y el liking multiplicado por el verbo
-		Debug.Log("actionEmotion = "+r);
-		PadVector p2=v;
+		EmotionPadValue actionEmotion;//EMOCIÓN 1 
+		double praiseworthiness=myActionsDictionary.Get(emotionEvent.GetAction());
+		PadVector actionVector=ActionEmotion(emotionEvent,praiseworthiness,out actionEmotion);//Todos los valores de la emoción 1 y el liking multiplicado por el verbo
+		Debug.Log("actionEmotion = "+actionEmotion);
+		PadVector result=actionVector;
 		// The tanh norm bounds the action's strength for scaling the compound emotion.
-		double pvv=v.Magnitude();
-		Debug.Log("vecAction = "+v);
-		for(int i=0;i<(p.GetSource()==this?p.GetSourceConsequenceCount():p.GetConsequenceCount());i++){
-			EmotionPadValue rr;
-			PadVector vv;
-			if(p.GetSource()==this){
+		double actionNorm=actionVector.Magnitude();
+		Debug.Log("vecAction = "+actionVector);
+		for(int i=0;i<(emotionEvent.GetSource()==this?emotionEvent.GetSourceConsequenceCount():emotionEvent.GetConsequenceCount());i++){
+			EmotionPadValue consequenceEmotion;
+			PadVector consequenceVector;
+			if(emotionEvent.GetSource()==this){
 				// The agent's own consequences are weighted by the action's praiseworthiness.
-				vv=ConsequenceEmotion(p.GetSourceConsequence(i),out rr).Scale(pv);
+				consequenceVector=ConsequenceEmotion(emotionEvent.GetSourceConsequence(i),out consequenceEmotion).Scale(praiseworthiness);
 			}else{
-				vv=ConsequenceForOtherEmotion(p,p.GetConsequence(i),out rr);
+				consequenceVector=ConsequenceForOtherEmotion(emotionEvent,emotionEvent.GetConsequence(i),out consequenceEmotion);
 			}
-			Debug.Log("emotion = "+rr);
-			Debug.Log("vecConsequence = "+vv);
-			double pvvv=vv.Magnitude();
-			Debug.Log("consequenceNorm = "+pvvv);
+			Debug.Log("emotion = "+consequenceEmotion);
+			Debug.Log("vecConsequence = "+consequenceVector);
+			double consequenceNorm=consequenceVector.Magnitude();
+			Debug.Log("consequenceNorm = "+consequenceNorm);
 
 			//La suma de la emocion 1
-			PadVector vvv=CompoundEmotion(r,rr).Scale(pvv).Scale(pvvv);
+			PadVector compoundVector=CompoundEmotion(actionEmotion,consequenceEmotion).Scale(actionNorm).Scale(consequenceNorm);
 			
 			//Aquí se suma el total de ambas emociones
-			p2=p2.Blend(vv,p2);
-			p2=p2.Blend(vvv,p2);
+			result=result.Blend(consequenceVector,result);
+			result=result.Blend(compoundVector,result);
 		}
-		Debug.Log("result = "+p2);
-		PadVector pppp=myPersonality.FillBaselineEmotion(null);
-		Debug.Log("baseline = "+pppp);
+		Debug.Log("result = "+result);
+		PadVector baseline=myPersonality.FillBaselineEmotion(null);
+		Debug.Log("baseline = "+baseline);
 		//Aquí se le suma el mood
-		p2=pppp.Blend(p2,p2);//El mood se indica en el baseline
-		Debug.Log("mood = "+p2);
-		Debug.Log("mood = "+MoodClassifier.Classify(p2));
+		result=baseline.Blend(result,result);//El mood se indica en el baseline
+		Debug.Log("mood = "+result);
+		Debug.Log("mood = "+MoodClassifier.Classify(result));
 	}
 
 	/// <summary>
@@ -272,8 +272,7 @@ public class EmotionAgent:ISerializable{
 	/// </summary>
 	public void update(float deltaTime,float gameplayDeltaTime) {
 		for(int i=0;i<myIncomeEvents.Count;i++){
-			EmotionEvent centurion=myIncomeEvents[i];
-			ProcessEvent(centurion);
+			ProcessEvent(myIncomeEvents[i]);
 		}
 		myIncomeEvents.Clear();
 	}

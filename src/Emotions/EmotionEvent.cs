@@ -98,18 +98,18 @@ public class EmotionEvent {
 	}
 
 	/// <summary>
-	/// Index u at 2 or above maps to list slot u-2. Indexes 0 and 1 return the field even when it
+	/// Index i at 2 or above maps to list slot i-2. Indexes 0 and 1 return the field even when it
 	/// was never set.
 	/// </summary>
-	public Str GetConsequence(int u) {
-		switch(u){
+	public Str GetConsequence(int i) {
+		switch(i){
 		case 0:return myConsequence0;
 		case 1:return myConsequence1;
 		default:
 			if(myConsequences!=null){
-				return myConsequences[u-2];
+				return myConsequences[i-2];
 			}
-			throw new System.IndexOutOfRangeException("Index = "+u+" but count = "+myConsequencesCount);
+			throw new System.IndexOutOfRangeException("Index = "+i+" but count = "+myConsequencesCount);
 		}
 	}
 

@@ -8,16 +8,16 @@ public static class SteeringBehaviors{
 	#region 2DPHYSICS
 
 	/// <summary>
-	/// Spins Y with a torque when the direction X is not zero
+	/// Spins the body with a torque when the direction is not zero
 	/// </summary>
-	public static void ApplyTorque(Vector2 x,Rigidbody y,float max){
+	public static void ApplyTorque(Vector2 direction,Rigidbody body,float max){
 		// The direction only gates whether torque is applied. Its length below .001 squared after
 		// normalising means a zero input.
-		x.Normalize();
-		if(x.sqrMagnitude>.001f){ // if the direction is too small then don't apply torque
+		direction.Normalize();
+		if(direction.sqrMagnitude>.001f){ // if the direction is too small then don't apply torque
 			// The torque is multiplied by the frame time, so the spin added per call stays the
 			// same at any frame rate.
-			y.AddTorque(new Vector3(0,0,10)*Time.deltaTime);	// add torque to spin the body
+			body.AddTorque(new Vector3(0,0,10)*Time.deltaTime);	// add torque to spin the body
 		}
 	}
 
@@ -48,51 +48,52 @@ public static class SteeringBehaviors{
 	/// <summary>
 	/// Seek. Returns the acceleration toward the target
 	/// </summary>
-	/// <param name="x">Tip vector</param>
-	/// <param name="y">Target Vector</param>
+	/// <param name="position">Tip vector</param>
+	/// <param name="target">Target Vector</param>
 	/// <param name="max">Max.</param>
-	public static Vector3 Seek(Vector3 x,Vector3 y,float max){
+	public static Vector3 Seek(Vector3 position,Vector3 target,float max){
 		// Passing -1 for both radii means the stop check never fires and every distance counts as
 		// outside the slow radius, so the full acceleration is always returned.
-		return Arrive(x,y,-1,-1,max);
+		return Arrive(position,target,-1,-1,max);
 	}
 	/// <summary>
-	/// Returns the XY acceleration toward y. It is zero within smax and scales down linearly inside
-	/// distance. Example: acceleration 10, distance 4, target 2 away gives 5.
+	/// Returns the XY acceleration toward target. It is zero within stopRadius and scales down
+	/// linearly inside distance. Example: acceleration 10, distance 4, target 2 away gives 5.
 	/// </summary>
-	public static Vector3 Arrive(Vector3 x,Vector3 y,float smax,float distance,float acceleration){
-		Vector3 direction=y-x;
+	public static Vector3 Arrive(Vector3 position,Vector3 target,float stopRadius,float distance,float acceleration){
+		Vector3 direction=target-position;
 		// Z is dropped so the steering stays in the XY plane.
 		direction.z=0;
 		float magnitude=direction.magnitude;
-		if(magnitude<smax){
+		if(magnitude<stopRadius){
 			return Vector3.zero;
 		}
-		float finaleaceleration=(magnitude>distance?acceleration:(acceleration*(magnitude/distance)));
+		float finalAcceleration=(magnitude>distance?acceleration:(acceleration*(magnitude/distance)));
 		direction.Normalize();
-		direction*=finaleaceleration;
+		direction*=finalAcceleration;
 		return direction;
 	}
 
 	/// <summary>
-	/// Returns the force that pushes X away from AA
+	/// Returns the force that pushes position away from source
 	/// </summary>
 	/// <returns>The avoidance force.</returns>
-	/// <param name="x">The position.</param>
-	/// <param name="y">The own radius.</param>
-	/// <param name="aa">The source of danger.</param>
-	/// <param name="ab">The radius of the source.</param>
-	/// <param name="ac">The avoidance radius.</param>
-	/// <param name="ad">The max force.</param>
-	public static Vector3 RepelFrom(Vector3 x,float y,Vector3 aa,float ab,float ac,float ad){
-		Vector3 ae=x-aa;//getting distance as vectors in 3d
-		float dist=ae.magnitude;//getting actual float distance
-		if(dist<ac){///if within the avoidance radius
-			// The force is ad where the two radii touch (dist = y+ab) and falls to zero at ac.
-			// Example: ad 10, ac 5, radii 1 and 1, dist 3.5 gives 10*1.5/3 = 5.
-			float num=ad*(ac-dist)/(ac-y-ab);///scales the avoidance force
-			ae.Normalize();///normalizes vector
-			return ae*num;///multiplies direction of velocity by value above and returns max force to avoid this source of danger
+	/// <param name="position">The position.</param>
+	/// <param name="radius">The own radius.</param>
+	/// <param name="source">The source of danger.</param>
+	/// <param name="sourceRadius">The radius of the source.</param>
+	/// <param name="avoidRadius">The avoidance radius.</param>
+	/// <param name="maxForce">The max force.</param>
+	public static Vector3 RepelFrom(Vector3 position,float radius,Vector3 source,float sourceRadius,float avoidRadius,float maxForce){
+		Vector3 away=position-source;//getting distance as vectors in 3d
+		float dist=away.magnitude;//getting actual float distance
+		if(dist<avoidRadius){///if within the avoidance radius
+			// The force is maxForce where the two radii touch (dist = radius+sourceRadius) and falls to
+			// zero at avoidRadius. Example: maxForce 10, avoidRadius 5, radii 1 and 1, dist 3.5 gives
+			// 10*1.5/3 = 5.
+			float force=maxForce*(avoidRadius-dist)/(avoidRadius-radius-sourceRadius);///scales the avoidance force
+			away.Normalize();///normalizes vector
+			return away*force;///multiplies direction of velocity by value above and returns max force to avoid this source of danger
 		}
 		return Vector3.zero;///else return no avoidance
 	}
@@ -103,15 +104,15 @@ public static class SteeringBehaviors{
 	/// <param name="position">The position.</param>
 	/// <param name="agentRadius">The own radius.</param>
 	public static Vector3 RepelFromNeighbors(Vector3 position,float agentRadius,ICollection<Rigidbody> list,float avoidDistance,float maxForce){
-		Vector3 ab=Vector3.zero;
-		foreach(Rigidbody des in list){
+		Vector3 sum=Vector3.zero;
+		foreach(Rigidbody body in list){
 			// Only bodies closer than avoidDistance push. Each one must carry a SphereCollider for
 			// GetBoundingRadius.
-			if((position-des.position).magnitude<avoidDistance){
-				ab+=RepelFrom(position,agentRadius,des.position,GetBoundingRadius(des.transform),avoidDistance,maxForce);
+			if((position-body.position).magnitude<avoidDistance){
+				sum+=RepelFrom(position,agentRadius,body.position,GetBoundingRadius(body.transform),avoidDistance,maxForce);
 			}
 		}
-		return ab;
+		return sum;
 	}
 
 	public static Vector3 RepelFromHit(Vector3 position,RaycastHit hit,float radio){
@@ -130,10 +131,10 @@ public static class SteeringBehaviors{
 	}
 
 	public static float GetBoundingRadius(Transform point){
-		SphereCollider PSphere=point.GetComponent<SphereCollider>();
+		SphereCollider sphere=point.GetComponent<SphereCollider>();
 		// The collider radius is scaled by the largest local axis scale. Example: scale (1,2,1)
 		// and radius .5 give 1.
-		return Mathf.Max(new float[] {point.localScale.x, point.localScale.y, point.localScale.z})*PSphere.radius;
+		return Mathf.Max(new float[] {point.localScale.x, point.localScale.y, point.localScale.z})*sphere.radius;
 	}
 
 	/// <summary>
@@ -145,19 +146,19 @@ public static class SteeringBehaviors{
 	/// <param name="antennae">Antennae.</param>
 	public static bool SweepRays(Vector3 position,Vector3[] directions,float antennaeF,float antennae,out RaycastHit hit){
 		hit=new RaycastHit();
-		bool treu=false;
+		bool found=false;
 		for(int i=0;i<directions.Length;i++){
 			
 			// The first direction uses the front length and the others use antennae. The loop
 			// stops at the first hit, so hit belongs to the earliest direction in the array.
-			float tlen=i==0?antennaeF:antennae;
-			Debug.DrawLine(position,position+directions[i]*tlen);
-			if(Physics.Raycast(position,directions[i],out hit,tlen)){
-				treu=true;
+			float length=i==0?antennaeF:antennae;
+			Debug.DrawLine(position,position+directions[i]*length);
+			if(Physics.Raycast(position,directions[i],out hit,length)){
+				found=true;
 				break;
 			}
 		}
-		return treu;
+		return found;
 	}
 
 	#endregion

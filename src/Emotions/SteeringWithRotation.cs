@@ -10,8 +10,8 @@ public static class SteeringWithRotation{
 	/// Gives the desired rotation.
 	/// </summary>
 	/// <param name="whichWay">Which way.</param>
-	/// <param name="uBody">Body.</param>
-	public static void AlignRotation(Vector2 whichWay,Transform uBody,float max){//turns the transform toward the direction
+	/// <param name="body">Body.</param>
+	public static void AlignRotation(Vector2 whichWay,Transform body,float max){//turns the transform toward the direction
 		// A zero direction normalises to zero and fails the check below, so the rotation is left
 		// unchanged.
 		whichWay.Normalize();
@@ -20,8 +20,8 @@ public static class SteeringWithRotation{
 			float rot_z=Mathf.Atan2(whichWay.y,whichWay.x)*Mathf.Rad2Deg;
 			// max is the lerp fraction per call, clamped to 0..1. LerpAngle turns the short way
 			// across the 0/360 wrap.
-			float theData=Mathf.LerpAngle(uBody.rotation.eulerAngles.z,rot_z,max);
-			uBody.rotation=Quaternion.Euler(new Vector3(0f,0f,theData));
+			float angle=Mathf.LerpAngle(body.rotation.eulerAngles.z,rot_z,max);
+			body.rotation=Quaternion.Euler(new Vector3(0f,0f,angle));
 		}
 	}
 
@@ -56,47 +56,47 @@ public static class SteeringWithRotation{
 	/// <summary>
 	/// Seek. Returns the acceleration toward the target
 	/// </summary>
-	/// <param name="x">Tip vector</param>
-	/// <param name="y">Target Vector</param>
+	/// <param name="position">Tip vector</param>
+	/// <param name="target">Target Vector</param>
 	/// <param name="max">Max.</param>
-	public static Vector3 Seek (Vector3 x,Vector3 y,float max){
+	public static Vector3 Seek (Vector3 position,Vector3 target,float max){
 		// With -1 radii the stop check never fires and the full acceleration is always returned.
-		return Arrive(x,y,-1,-1,max);
+		return Arrive(position,target,-1,-1,max);
 	}
-	public static Vector3 Arrive (Vector3 x,Vector3 y,float smax,float distance,float acceleration){
-		Vector3 direction=y-x;
+	public static Vector3 Arrive (Vector3 position,Vector3 target,float stopRadius,float distance,float acceleration){
+		Vector3 direction=target-position;
 		// Z is dropped so the acceleration lies in the XY plane.
 		direction.z=0;
 		float magnitude=direction.magnitude;
-		if(magnitude<smax){
+		if(magnitude<stopRadius){
 			return Vector3.zero;
 		}
 		// Example: acceleration 10, slow radius 4, target 1 away gives 2.5.
-		float finaleaceleration=(magnitude>distance?acceleration:(acceleration*(magnitude/distance)));
+		float finalAcceleration=(magnitude>distance?acceleration:(acceleration*(magnitude/distance)));
 		direction.Normalize();
-		direction*=finaleaceleration;
+		direction*=finalAcceleration;
 		return direction;
 	}
 
 	/// <summary>
-	/// Returns the force that pushes X away from AA
+	/// Returns the force that pushes position away from source
 	/// </summary>
 	/// <returns>The avoidance force.</returns>
-	/// <param name="x">The position.</param>
-	/// <param name="y">The own radius.</param>
-	/// <param name="aa">The source of danger.</param>
-	/// <param name="ab">The radius of the source.</param>
-	/// <param name="ac">The avoidance radius.</param>
-	/// <param name="ad">The max force.</param>
-	public static Vector3 RepelFrom(Vector3 x,float y,Vector3 aa,float ab,float ac,float ad){
-		Vector3 ae=x-aa;//getting distance as vectors in 3d
-		float dist=ae.magnitude;//getting actual float distance
-		if(dist<ac){///if within the avoidance radius
-			// The force is ad at contact (dist = y+ab) and zero at ac. Example: ad 10, ac 5, radii
-			// 1 and 1, dist 2 gives 10.
-			float num=ad*(ac-dist)/(ac-y-ab);///scales the avoidance force
-			ae.Normalize();///normalizes vector
-			return ae*num;///multiplies direction of velocity by value above and returns max force to avoid this source of danger
+	/// <param name="position">The position.</param>
+	/// <param name="radius">The own radius.</param>
+	/// <param name="source">The source of danger.</param>
+	/// <param name="sourceRadius">The radius of the source.</param>
+	/// <param name="avoidRadius">The avoidance radius.</param>
+	/// <param name="maxForce">The max force.</param>
+	public static Vector3 RepelFrom(Vector3 position,float radius,Vector3 source,float sourceRadius,float avoidRadius,float maxForce){
+		Vector3 away=position-source;//getting distance as vectors in 3d
+		float dist=away.magnitude;//getting actual float distance
+		if(dist<avoidRadius){///if within the avoidance radius
+			// The force is maxForce at contact (dist = radius+sourceRadius) and zero at avoidRadius.
+			// Example: maxForce 10, avoidRadius 5, radii 1 and 1, dist 2 gives 10.
+			float force=maxForce*(avoidRadius-dist)/(avoidRadius-radius-sourceRadius);///scales the avoidance force
+			away.Normalize();///normalizes vector
+			return away*force;///multiplies direction of velocity by value above and returns max force to avoid this source of danger
 		}
 		return Vector3.zero;///else return no avoidance
 	}
@@ -107,14 +107,14 @@ public static class SteeringWithRotation{
 	/// <param name="position">The position.</param>
 	/// <param name="agentRadius">The own radius.</param>
 	public static Vector3 RepelFromNeighbors(Vector3 position,float agentRadius,ICollection<Rigidbody> list,float avoidDistance,float maxForce){
-		Vector3 ab=Vector3.zero;
-		foreach(Rigidbody des in list){
+		Vector3 sum=Vector3.zero;
+		foreach(Rigidbody body in list){
 			// Only bodies within avoidDistance count. Each needs a SphereCollider.
-			if((position-des.position).magnitude<avoidDistance){
-				ab+=RepelFrom(position,agentRadius,des.position,GetBoundingRadius(des.transform),avoidDistance,maxForce);
+			if((position-body.position).magnitude<avoidDistance){
+				sum+=RepelFrom(position,agentRadius,body.position,GetBoundingRadius(body.transform),avoidDistance,maxForce);
 			}
 		}
-		return ab;
+		return sum;
 	}
 	public static Vector3 RepelFromHit(Vector3 position,RaycastHit hit,float radio){
 		return PredictPosition(position,hit.point,hit.normal,radio);
@@ -129,10 +129,10 @@ public static class SteeringWithRotation{
 		return forward;
 	}
 	public static float GetBoundingRadius(Transform point){
-		SphereCollider PSphere=point.GetComponent<SphereCollider>();
+		SphereCollider sphere=point.GetComponent<SphereCollider>();
 		// The largest axis scale times the sphere radius. Example: scale (3,1,1) and radius .5
 		// give 1.5.
-		return Mathf.Max(new float[] {point.localScale.x, point.localScale.y, point.localScale.z})*PSphere.radius;
+		return Mathf.Max(new float[] {point.localScale.x, point.localScale.y, point.localScale.z})*sphere.radius;
 	}
 	/// <summary>
 	/// Raycast from the specified position along the directions.
@@ -143,17 +143,17 @@ public static class SteeringWithRotation{
 	/// <param name="antennae">Antennae.</param>
 	public static bool SweepRays(Vector3 position,Vector3[] directions,float antennaeF,float antennae,out RaycastHit hit){
 		hit=new RaycastHit();
-		bool treu=false;
+		bool found=false;
 		for(int i=0;i<directions.Length;i++){
 			// Index 0 is the front ray. The first hit in array order ends the sweep.
-			float tlen=i==0?antennaeF:antennae;
-			Debug.DrawLine(position,position+directions[i]*tlen);
-			if(Physics.Raycast(position,directions[i],out hit,tlen)){
-				treu=true;
+			float length=i==0?antennaeF:antennae;
+			Debug.DrawLine(position,position+directions[i]*length);
+			if(Physics.Raycast(position,directions[i],out hit,length)){
+				found=true;
 				break;
 			}
 		}
-		return treu;
+		return found;
 	}
 	#endregion
 	/// <summary>

@@ -23,10 +23,10 @@ public class WanderSteering{
 	public Vector3 Wander(Vector3 position,float rotation){
 		// The offset is a random walk, so it keeps drifting from its own previous value.
 		myWanderOrientation+=NIMathUtils.randomBinomial()*myWanderRate;//drifts the wander orientation randomly
-		float orienTargete=myWanderOrientation+rotation;//wander orientation relative to the current rotation
+		float targetOrientation=myWanderOrientation+rotation;//wander orientation relative to the current rotation
 		// The circle centre is myWanderOffset ahead along the heading in radians. The target is
 		// myWanderRadius out from it at the drifted angle.
-		return position+(SteeringWithRotation.AngleToDirection(rotation)*myWanderOffset)+(SteeringWithRotation.AngleToDirection(orienTargete)*myWanderRadius);
+		return position+(SteeringWithRotation.AngleToDirection(rotation)*myWanderOffset)+(SteeringWithRotation.AngleToDirection(targetOrientation)*myWanderRadius);
 	}
 }
 }

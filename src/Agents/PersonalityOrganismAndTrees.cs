@@ -30,14 +30,9 @@ namespace Agents
         /// </summary>
         public Emotions.PadVector ComputeBaselineEmotion()
         {
-            double openness = myOpenness;
-            double conscientiousness = myConscientiousness;
-            double extroversion = myExtroversion;
-            double agreeableness = myAgreeableness;
-            double neuroticism = myNeuroticism;
-            double pleasure = 0.59 * agreeableness + 0.19 * neuroticism + 0.21 * extroversion;
-            double dominance = 0.57 * neuroticism + 0.30 * agreeableness + 0.15 * openness;
-            double arousal = 0.60 * extroversion + -0.32 * agreeableness + 0.25 * openness + 0.17 * conscientiousness;
+            double pleasure = 0.59 * myAgreeableness + 0.19 * myNeuroticism + 0.21 * myExtroversion;
+            double dominance = 0.57 * myNeuroticism + 0.30 * myAgreeableness + 0.15 * myOpenness;
+            double arousal = 0.60 * myExtroversion + -0.32 * myAgreeableness + 0.25 * myOpenness + 0.17 * myConscientiousness;
 
             return new Emotions.PadVector(pleasure, dominance, arousal);
         }
@@ -56,8 +51,7 @@ namespace Agents
         {
             if (target == null)
             {
-                target = new Emotions.PadVector(myBaselineEmotion);
-                return target;
+                return new Emotions.PadVector(myBaselineEmotion);
             }
 
             target.CopyFrom(myBaselineEmotion);
@@ -489,15 +483,15 @@ namespace Emotions {
                 // The stack is empty and nothing was resumed, so the tree starts again from the
                 // root with a fresh entry.
                 PushNode(myRootTask);
-                NodeResult state2 = myRootTask.Tick(myEntity, this, NodeResult.Running);
-                if (state2 != NodeResult.Running) {
+                NodeResult rootState = myRootTask.Tick(myEntity, this, NodeResult.Running);
+                if (rootState != NodeResult.Running) {
                     // If SetRootTask ran during this tick, the root entry is left in place; the
                     // pending reset clears the stack on the next Tick.
                     if (myRootTaskValid) {
                         PopNode(myRootTask);
                     }
                 }
-                return state2;
+                return rootState;
             }
         }
 
@@ -696,10 +690,10 @@ namespace Agents
         /// </summary>
         public override NodeResult Tick(D.GameEntity entity, global::Emotions.TreeRunner runtime, NodeResult state = NodeResult.Running)
         {
-            global::Emotions.BehaviorNode tempTask = myLookupTable.Find(myKey);
-            if (tempTask != null)
+            global::Emotions.BehaviorNode tree = myLookupTable.Find(myKey);
+            if (tree != null)
             {
-                return tempTask.Tick(entity, runtime, state);
+                return tree.Tick(entity, runtime, state);
             }
             return NodeResult.Failure;
         }
@@ -782,9 +776,9 @@ namespace Agents
         }
 
         /// <summary>
-        /// This hides the base GetName and returns the live child list, not the name.
+        /// Returns the live child list, not a copy.
         /// </summary>
-        protected new List<global::Emotions.BehaviorNode> GetName() { return myNodes; }
+        protected List<global::Emotions.BehaviorNode> GetChildren() { return myNodes; }
 
         public void AddChild(global::Emotions.BehaviorNode node)
         {
@@ -881,7 +875,7 @@ namespace ControlFlow
             {
                 // The entry shares the node's child list rather than copying it. Adding or
                 // removing children while the node runs shifts the stored index.
-                entry.myNodes = GetName();
+                entry.myNodes = GetChildren();
                 entry.myInt = 0;
             }
 
@@ -902,14 +896,14 @@ namespace ControlFlow
                 entry.myInt = i;
                 var node = nodes[i];
                 runtime.PushNode(node);
-                NodeResult state2 = node.Tick(entity, runtime, NodeResult.Running);
-                if (state2 == NodeResult.Running)
+                NodeResult childState = node.Tick(entity, runtime, NodeResult.Running);
+                if (childState == NodeResult.Running)
                 {
                     return NodeResult.Running;
                 }
 
                 // node succeeded, done
-                if (state2 == NodeResult.Success)
+                if (childState == NodeResult.Success)
                 {
                     runtime.PopNode(node);
                     return NodeResult.Success;
@@ -946,7 +940,7 @@ namespace ControlFlow
             global::Emotions.TreeRunner.StackEntry entry = runtime.GetCurrentStackEntry();
             if (entry.myNodes == null)
             {
-                entry.myNodes = GetName();
+                entry.myNodes = GetChildren();
                 entry.myInt = 0;
             }
 
@@ -967,14 +961,14 @@ namespace ControlFlow
                 entry.myInt = i;
                 var node = nodes[i];
                 runtime.PushNode(node);
-                NodeResult state2 = node.Tick(entity, runtime, NodeResult.Running);
-                if (state2 == NodeResult.Running)
+                NodeResult childState = node.Tick(entity, runtime, NodeResult.Running);
+                if (childState == NodeResult.Running)
                 {
                     return NodeResult.Running;
                 }
 
                 // node failed, done
-                if (state2 == NodeResult.Failure)
+                if (childState == NodeResult.Failure)
                 {
                     runtime.PopNode(node);
                     return NodeResult.Failure;

@@ -86,14 +86,14 @@ public static class MoodClassifier{
 			return MOOD_TYPES[0];
 		}
 		//1 solo si z es negativo, 2 solo si y es negativo, 4 solo si x es negativo
-		int choiseMood=0;
+		int moodIndex=0;
 		// Pleasure below 0 adds 4, arousal below 0 adds 2 and dominance below 0 adds 1. Zero
 		// counts as non-negative. The +1 skips Neutral. Example: (.3,-.2,.1) gives 2, then index
 		// 3, which is Relaxed.
-		choiseMood=x<0?4:choiseMood;
-		choiseMood=y<0?choiseMood+2:choiseMood;
-		choiseMood=z<0?choiseMood+1:choiseMood;
-		return MOOD_TYPES[choiseMood+1];
+		moodIndex=x<0?4:moodIndex;
+		moodIndex=y<0?moodIndex+2:moodIndex;
+		moodIndex=z<0?moodIndex+1:moodIndex;
+		return MOOD_TYPES[moodIndex+1];
 	}
 }
 }

@@ -53,13 +53,13 @@ public class PadVector{
 	/// <summary>
 	/// Scales in place. With an outVector given, that vector scales its own values, not this one's.
 	/// </summary>
-	public PadVector Scale(double p,PadVector outVector=null){
+	public PadVector Scale(double factor,PadVector outVector=null){
 		if(outVector==null){
 			outVector=this;
 		}
-		double x=outVector.GetPleasure()*p;
-		double y=outVector.GetArousal()*p;
-		double z=outVector.GetDominance()*p;
+		double x=outVector.GetPleasure()*factor;
+		double y=outVector.GetArousal()*factor;
+		double z=outVector.GetDominance()*factor;
 		outVector.myData.set(x,y,z);
 		return outVector;
 	}
